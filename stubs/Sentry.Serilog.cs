@@ -1,7 +1,6 @@
 // Small working replacement for Sentry.Serilog, which no registry here serves: a Serilog sink that hands
 // on to the served Sentry SDK. It has no transport of its own.
 using System;
-using Sentry;
 using Sentry.Serilog;
 using Serilog.Configuration;
 using Serilog.Core;
