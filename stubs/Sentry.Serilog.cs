@@ -35,6 +35,7 @@ namespace Sentry.Serilog
         public void Emit(LogEvent logEvent)
         {
             var message = logEvent.RenderMessage();
+            // Serilog counts Verbose..Fatal from 0; SentryLevel starts at Debug = 0, BreadcrumbLevel at Debug = -1.
             if (logEvent.Level >= options.MinimumEventLevel)
                 SentrySdk.CaptureEvent(new SentryEvent(logEvent.Exception)
                 {
