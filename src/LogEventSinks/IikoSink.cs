@@ -29,11 +29,11 @@ namespace Plugin.LogEventSinks
         {
             // A null format provider renders the message with the current culture.
             var message = logEvent.RenderMessage(_formatProvider);
-            // Only Error keeps the exception. Fatal, Debug and Verbose all fall through to Warn,
-            // and any exception on them is dropped.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // Error and Fatal go to Error and keep the exception. Debug and Verbose fall through
+            // to Warn, and any exception on them is dropped.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
                 PluginContext.Log.Error(message, logEvent.Exception);
-            else if (logEvent.Level == LogEventLevel.Error)
+            else if (logEvent.Level >= LogEventLevel.Error)
                 PluginContext.Log.Error(message);
             else if (logEvent.Level == LogEventLevel.Information)
                 PluginContext.Log.Info(message);

@@ -72,7 +72,7 @@ namespace Plugin.Tests
                 "ERROR error 2",
                 "INFO info",
                 "WARN warning",
-                "WARN fatal"
+                "ERROR fatal InvalidOperationException: lost"
             }, Lines());
             plugin.Dispose();
         }
