@@ -38,7 +38,7 @@ namespace Plugin.Tests
 
             Assert.Equal(new[]
             {
-                "INFO Loyalty module of \"iiko-sailplay\" runs, version:\"10.12.26\", env:\"dev\"",
+                $"INFO Loyalty module of \"{Consts.ProjectName}\" runs, version:\"{Consts.ReleaseVersion}\", env:\"{Consts.ReleaseType}\"",
                 $"WARN Start project:\"{Consts.ProjectName}\", version:\"{Consts.ReleaseVersion}\", env:\"{Consts.ReleaseType}\"",
                 "INFO Order 101 changed",
                 "INFO Order 102 changed",
